@@ -46,12 +46,10 @@ namespace Ionic.ToolsAndTests
                     // Unloads the domain the host runs in; it is fetched through the proxy since
                     // the manager holds no direct handle.
                     AppDomain.Unload(host.GetAppDomain());
-                    // The link is removed only when a host was created; if CreateApplicationHost
-                    // throws, the "bin" link stays behind.
-                    if (MadeSymlink)
-                    {
-                        Directory.Delete("bin");
-                    }
+                }
+                if (MadeSymlink)
+                {
+                    Directory.Delete("bin");
                 }
             }
         }

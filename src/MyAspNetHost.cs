@@ -13,9 +13,7 @@ namespace Ionic.ToolsAndTests
     {
         public void ProcessRequest(string url)
         {
-            // Only the first '?' splits path from query; text after a second '?' is dropped
-            // because only pieces[1] is kept.
-            string[] pieces = url.Split(new char[]{'?'});
+            string[] pieces = url.Split(new char[]{'?'}, 2);
 
             string path  = pieces[0];
             string query = (pieces.Length > 1)?pieces[1]:null;

@@ -34,5 +34,13 @@ check "no bin left behind" "" "$(ls -d bin 2>/dev/null)"
 check "bytes come out unchanged" "$(printf '\x00\xff\x89A\x89PNG\x00\xff\r\n' | od -An -tx1)" \
     "$(mono AspNetHost.exe binary.aspx | od -An -tx1)"
 
+check "a query holding ? reaches the page whole" "q=a?b" "$(mono AspNetHost.exe 'q.aspx?q=a?b')"
+
+mkdir other
+check "a run from a folder without the tool fails" \
+    "System.IO.FileNotFoundException: Could not load the file 'AspNetHost, Version=0.0.0.0, Culture=neutral, PublicKeyToken=null'." \
+    "$(cd other && mono ../AspNetHost.exe q.aspx | sed -n 1p)"
+check "the failed run leaves no bin behind" "" "$(ls -d other/bin 2>/dev/null)"
+
 echo "$passed passed, $failed failed"
 [ "$failed" -eq 0 ]
