@@ -24,10 +24,9 @@ namespace Ionic.ToolsAndTests
                 if (!Directory.Exists("bin"))
                 {
                     // Make the symlink so the server will find the web.config
-                    MadeSymlink = true;
                     // Flag 1 makes a directory link; "bin" points at the current folder, so files
                     // there are seen as bin contents.
-                    CreateSymbolicLink("bin", ".", 1);
+                    MadeSymlink = CreateSymbolicLink("bin", ".", 1) != 0;
                 }
 
                 // The application is mounted at virtual path "/foo" with the current folder as its
