@@ -17,7 +17,7 @@ namespace Ionic.ToolsAndTests
         {
             bool MadeSymlink = false;
             MyAspNetHost host = null;
-            string sSmallUrl = "/foo";
+            string virtualDir = "/foo";
             String curDir = Directory.GetCurrentDirectory();
             try
             {
@@ -31,7 +31,7 @@ namespace Ionic.ToolsAndTests
 
                 // The application is mounted at virtual path "/foo" with the current folder as its
                 // physical root.
-                host = (MyAspNetHost)ApplicationHost.CreateApplicationHost(typeof(MyAspNetHost), sSmallUrl, curDir);
+                host = (MyAspNetHost)ApplicationHost.CreateApplicationHost(typeof(MyAspNetHost), virtualDir, curDir);
 
                 foreach (string page in pages)
                 {
